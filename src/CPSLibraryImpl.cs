@@ -120,4 +120,14 @@ internal partial class CPSLibraryImpl : IDisposable
         Dispose(true);
         GC.SuppressFinalize(this);
     }
+
+    unsafe void ReleaseResources()
+    {
+        m_ps.Dispose();
+        if (m_punkConsole != null)
+        {
+            System.Runtime.InteropServices.Marshal.Release((IntPtr)m_punkConsole);
+            m_punkConsole = null;
+        }
+    }
 }

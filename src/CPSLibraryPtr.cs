@@ -1,0 +1,17 @@
+/// <summary>
+/// The native library pointer, as the key of the session registry.
+/// </summary>
+internal unsafe struct CPSLibraryPtr
+{
+    internal CPSCmdLib* m_pLibrary;
+
+    public CPSLibraryPtr(CPSCmdLib* pLibrary)
+    {
+        m_pLibrary = pLibrary;
+    }
+
+    public CPSLibraryPtr(CPSLibraryPtr ptr)
+    {
+        m_pLibrary = ptr.m_pLibrary;
+    }
+}

@@ -1,0 +1,4 @@
+// Stand-in for the native COM interface IUnknown.
+internal struct IUnknown
+{
+}
