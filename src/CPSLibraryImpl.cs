@@ -30,9 +30,9 @@ internal partial class CPSLibraryImpl : IDisposable
     /// </summary>
     unsafe public static void Create(CPSCmdLib* pLibrary)
     {
-        // The null check runs outside the lock, so two first calls racing could each build a map.
+        // Two first calls racing may each build a map, but only one is stored.
         if (m_mapImpl == null)
-            m_mapImpl = new CPSLibraryMap();
+            System.Threading.Interlocked.CompareExchange(ref m_mapImpl, new CPSLibraryMap(), null);
 
         using (@lock mapLock = new @lock(m_mapImpl))
         {
@@ -46,8 +46,8 @@ internal partial class CPSLibraryImpl : IDisposable
     }
 
     /// <summary>
-    /// Frees the stored error text before erasing, because erase only drops the managed entry; an
-    /// unknown pointer erases nothing.
+    /// Frees the stored error text and disposes the session before erasing, because erase only
+    /// drops the managed entry; an unknown pointer erases nothing.
     /// </summary>
     unsafe public static void Destroy(CPSCmdLib* pLibrary)
     {
@@ -67,6 +67,7 @@ internal partial class CPSLibraryImpl : IDisposable
                     NativeMethods.delete((void*)it._Mynode._Value.second.m_pszException, 2UL);
                     it._Mynode._Value.second.m_pszException = null;
                 }
+                it._Mynode._Value.second.Dispose();
             }
             m_mapImpl.erase(new CPSLibraryPtr(ptr));
         }

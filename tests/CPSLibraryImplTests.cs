@@ -30,17 +30,19 @@ public unsafe class CPSLibraryImplTests
     }
 
     [Fact]
-    public void DestroyFreesErrorText()
+    public void DestroyFreesErrorTextAndSession()
     {
         CPSCmdLib* p = (CPSCmdLib*)NativeMemory.Alloc(1);
         CPSLibraryImpl.Create(p);
         CPSLibraryImpl impl = CPSLibraryImpl.This(p);
+        PowerShell ps = (PowerShell)Field("m_ps").GetValue(impl);
         char* text = (char*)NativeMemory.Alloc(2);
         Field("m_pszException").SetValue(impl, Pointer.Box(text, typeof(char*)));
         Assert.True(impl.Exception() == text);
 
         CPSLibraryImpl.Destroy(p);
         Assert.True(impl.Exception() == null);
+        Assert.Throws<PSObjectDisposedException>(() => ps.AddScript("1"));
     }
 
     [Fact]
