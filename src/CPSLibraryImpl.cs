@@ -38,7 +38,7 @@ internal partial class CPSLibraryImpl : IDisposable
         {
             CPSLibraryPtr ptr = new CPSLibraryPtr(pLibrary);
             CPSLibraryImpl impl = new CPSLibraryImpl();
-            GenericPair<CPSLibraryPtr, CPSLibraryImpl> val = MapValueFactory.make_value(new CPSLibraryPtr(ptr), impl);
+            GenericPair<CPSLibraryPtr, CPSLibraryImpl> val = MapValueFactory.make_value(ptr, impl);
 
             GenericPair<MapIterator, bool> pair = default(GenericPair<MapIterator, bool>);
             m_mapImpl.insert(ref pair, val);
@@ -54,9 +54,8 @@ internal partial class CPSLibraryImpl : IDisposable
         using (@lock mapLock = new @lock(m_mapImpl))
         {
             CPSLibraryPtr ptr = new CPSLibraryPtr(pLibrary);
-            CPSLibraryPtr libptr = new CPSLibraryPtr(ptr);
 
-            MapIterator it = m_mapImpl.find(libptr);
+            MapIterator it = m_mapImpl.find(ptr);
             MapIterator end = new MapIterator();
             end._Mynode = m_mapImpl._Myhead;
             if (!it.equal_to(ref end))
@@ -69,7 +68,7 @@ internal partial class CPSLibraryImpl : IDisposable
                 }
                 it._Mynode._Value.second.Dispose();
             }
-            m_mapImpl.erase(new CPSLibraryPtr(ptr));
+            m_mapImpl.erase(ptr);
         }
     }
 
@@ -82,7 +81,7 @@ internal partial class CPSLibraryImpl : IDisposable
         {
             CPSLibraryPtr ptr = new CPSLibraryPtr(pLibrary);
 
-            MapIterator it = m_mapImpl.find(new CPSLibraryPtr(ptr));
+            MapIterator it = m_mapImpl.find(ptr);
             MapIterator end = new MapIterator();
             end._Mynode = m_mapImpl._Myhead;
             if (!it.equal_to(ref end))

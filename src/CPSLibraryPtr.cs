@@ -9,9 +9,4 @@ internal unsafe struct CPSLibraryPtr
     {
         m_pLibrary = pLibrary;
     }
-
-    public CPSLibraryPtr(CPSLibraryPtr ptr)
-    {
-        m_pLibrary = ptr.m_pLibrary;
-    }
 }
