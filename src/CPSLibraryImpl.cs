@@ -63,7 +63,7 @@ internal partial class CPSLibraryImpl : IDisposable
                 if (it._Mynode._Value.second.m_pszException != null)
                 {
                     // Releases the error buffer and clears the field so it is not freed twice.
-                    NativeMethods.delete((void*)it._Mynode._Value.second.m_pszException, 2UL);
+                    NativeMethods.delete(it._Mynode._Value.second.m_pszException, 2UL);
                     it._Mynode._Value.second.m_pszException = null;
                 }
                 it._Mynode._Value.second.Dispose();
@@ -99,7 +99,7 @@ internal partial class CPSLibraryImpl : IDisposable
     /// </summary>
     unsafe public char* Exception()
     {
-        return (m_pszException);
+        return m_pszException;
     }
 
     public void StopAsyncCommand()

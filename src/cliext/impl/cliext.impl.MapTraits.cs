@@ -49,7 +49,7 @@ namespace cliext.impl
         /// </summary>
         internal bool _Value_compare(GenericPair<CPSLibraryPtr, CPSLibraryImpl> _Left, GenericPair<CPSLibraryPtr, CPSLibraryImpl> _Right)
         {
-            return comp.Invoke(_Left.first, _Right.first);
+            return comp(_Left.first, _Right.first);
         }
     }
 }
